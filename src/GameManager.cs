@@ -46,6 +46,8 @@ public class GameManager : MonoBehaviour
 	public bool m_bCommingSoonFlag;
 	public float m_fMsgDelay;
 
+	public string m_szScoreUrl = "http://203.0.113.75/Score.asp";
+
 	/// <summary>
 	/// Only raises a flag. Update redraws the score label once on the next frame.
 	/// </summary>
@@ -66,6 +68,22 @@ public class GameManager : MonoBehaviour
 		m_bGameOver = false;   
 		m_pWhite.SetActive(true);
 		m_fFlashTime = Time.time;
+	}
+
+	/// <summary>
+	/// Play and Retry: state 1 shows the ready panel and waits for a tap.
+	/// </summary>
+	public void SetReady()
+	{
+		m_iGameSun = 1;
+		m_pReady.SetActive(true);
+		User.g_User.SetReady();
+	}
+
+	public void ShowCommingSoon()
+	{
+		m_bCommingSoonFlag = true;
+		m_fMsgDelay = Time.time;
 	}
 
 	public void Reset()
@@ -281,7 +299,7 @@ public class GameManager : MonoBehaviour
 		MethodBase thisMethod = MethodInfo.GetCurrentMethod();
 		try
 		{
-			string url = "http://203.0.113.75/Score.asp";
+			string url = m_szScoreUrl;
 			string senddata = "NickName=" + szNick + "&Score=" + iscore;
 			responseResult = RequestPost(url, senddata);
 		}
