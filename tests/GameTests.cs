@@ -338,16 +338,16 @@ public class GameTests
 		Assert.False(go.GetComponent<Collider>().enabled);
 		Run("wait 10");
 		Assert.Equal(Color.grey, m.color);
+		go.SendMessage("OnHover", true);
 		go.SendMessage("OnPress", true);
 		Run("wait 15");
 		Assert.Equal(Color.grey, m.color);
 		b.isEnabled = true;
+		Run("wait 10");
+		Assert.Equal(new Color(1, 0, 0), m.color);
 		go.SendMessage("OnPress", true);
 		Run("wait 15");
 		Assert.Equal(new Color(0, 0, 1), m.color);
-		go.SendMessage("OnHover", false);
-		Run("wait 15");
-		Assert.Equal(new Color(1, 0, 0), m.color);
 
 		b.isEnabled = false;
 		go.SetActive(false);
