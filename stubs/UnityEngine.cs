@@ -270,9 +270,10 @@ namespace UnityEngine
 		public Transform parent;
 		internal N.Quaternion m_Rotation = N.Quaternion.Identity;
 
+		const float rad = (float)(Math.PI / 180);
+
 		static N.Quaternion Euler(Vector3 v)
 		{
-			const float rad = (float)(Math.PI / 180);
 			return N.Quaternion.CreateFromYawPitchRoll(v.y * rad, v.x * rad, v.z * rad);
 		}
 
@@ -287,7 +288,7 @@ namespace UnityEngine
 
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
 		{
-			N.Quaternion q = N.Quaternion.CreateFromAxisAngle(N.Vector3.Normalize(new N.Vector3(axis.x, axis.y, axis.z)), angle * (float)(Math.PI / 180));
+			N.Quaternion q = N.Quaternion.CreateFromAxisAngle(N.Vector3.Normalize(new N.Vector3(axis.x, axis.y, axis.z)), angle * rad);
 			N.Vector3 p = N.Vector3.Transform(new N.Vector3(position.x - point.x, position.y - point.y, position.z - point.z), q);
 			position = new Vector3(point.x + p.X, point.y + p.Y, point.z + p.Z);
 			m_Rotation = q * m_Rotation;

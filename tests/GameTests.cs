@@ -25,6 +25,9 @@ public class GameTests
 		Host.BuildScene();
 	}
 
+	// What the stand-ins printed, with Unix line ends.
+	string Printed { get { return m_Out.ToString().Replace("\r", ""); } }
+
 	static void Run(params string[] lines) { foreach (string l in lines) Host.Command(l); }
 	static GameManager Gm { get { return GameManager.g_GameMgr; } }
 	static Transform Get(string name) { return GameObject.Find(name).transform; }
@@ -68,7 +71,7 @@ public class GameTests
 		Run("wait 4");
 		Assert.NotEqual(y, Get("Player").position.y);
 		Assert.StartsWith("img/bird0/", TextureOf("Player"));
-		Assert.Contains("play games: connecting", m_Out.ToString());
+		Assert.Contains("play games: connecting", Printed);
 	}
 
 	[Fact]
@@ -109,7 +112,7 @@ public class GameTests
 	public void PassedWallScoresCoinAndLabelNextFrame()
 	{
 		PassFirstWall();
-		Assert.Contains("sound: sfx_coin", m_Out.ToString());
+		Assert.Contains("sound: sfx_coin", Printed);
 		Assert.Equal("0", Label(Gm.m_pGameScore));
 		Run("wait 1");
 		Assert.Equal("1", Label(Gm.m_pGameScore));
@@ -123,10 +126,10 @@ public class GameTests
 		Assert.Equal(223, User.g_User.m_fY);
 		Assert.True(Gm.m_pWhite.activeSelf);
 		Assert.False(Gm.m_pGameScore.activeSelf);
-		Assert.EndsWith("sound: sfx_hit\n", m_Out.ToString().Replace("\r", ""));
+		Assert.EndsWith("sound: sfx_hit\n", Printed);
 		float x = Get("Land0").position.x;
 		WaitFor(() => !Gm.m_pWhite.activeSelf, 8);
-		Assert.Contains("sound: sfx_die\nad: shown", m_Out.ToString().Replace("\r", ""));
+		Assert.Contains("sound: sfx_die\nad: shown", Printed);
 		Assert.Equal(x, Get("Land0").position.x);
 		Assert.InRange(WaitFor(() => Gm.m_pGameOver.activeSelf, 122), 120, 122);
 		Run("wait 1");
@@ -145,7 +148,7 @@ public class GameTests
 		DragTo(530);
 		Run("wait 200");
 		WaitFor(() => User.g_User.m_bDeadFlag, 60);
-		Assert.Contains("sound: sfx_hit", m_Out.ToString());
+		Assert.Contains("sound: sfx_hit", Printed);
 		float y = User.g_User.m_fY;
 		WaitFor(() => Gm.m_pGameOver.activeSelf, 130);
 		Run("wait 1");
@@ -181,9 +184,9 @@ public class GameTests
 		Run("wait 1");
 		Gm.m_iBestScore = 1871 + 9;
 		Run("click ShowRank");
-		Assert.Contains("play games: signed in\nplay games: leaderboard YOUR_LEADERBOARD_ID", m_Out.ToString().Replace("\r", ""));
+		Assert.Contains("play games: signed in\nplay games: leaderboard YOUR_LEADERBOARD_ID", Printed);
 		Run("click ShowRankforScore");
-		Assert.Contains("play games: submitted 9 to YOUR_LEADERBOARD_ID\nplay games: leaderboard YOUR_LEADERBOARD_ID, best 9", m_Out.ToString().Replace("\r", ""));
+		Assert.Contains("play games: submitted 9 to YOUR_LEADERBOARD_ID\nplay games: leaderboard YOUR_LEADERBOARD_ID, best 9", Printed);
 	}
 
 	[Fact]
@@ -213,7 +216,7 @@ public class GameTests
 		Environment.SetEnvironmentVariable("SCORE_PORT", ((IPEndPoint)free.LocalEndpoint).Port.ToString());
 		free.Stop();
 		Run("wait 1", "send bob 7");
-		Assert.Contains("score server: NickName=bob Score=7", m_Out.ToString());
+		Assert.Contains("score server: NickName=bob Score=7", Printed);
 	}
 
 	static void WriteResource(string name, params short[] values)
@@ -295,7 +298,7 @@ public class GameTests
 		Assert.True(g.m_bChangeBgFlag && g.m_bChangeBgFlag2);
 		g.StartProgress().MoveNext();
 		g.StopProgress();
-		Assert.Contains("activity indicator: started\nactivity indicator: stopped", m_Out.ToString().Replace("\r", ""));
+		Assert.Contains("activity indicator: started\nactivity indicator: stopped", Printed);
 	}
 
 	[Fact]
