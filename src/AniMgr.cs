@@ -21,7 +21,7 @@ public class StrMotion
 }
 
 /// <summary>
-/// One animation row; Ani_Last is the highest motion index before looping.
+/// One animation row; Ani_Last is the number of cells played before looping.
 /// </summary>
 public class StrFrame
 {	// 한 프레임에 몇 개의 모션을 가지고 있는가
@@ -147,8 +147,8 @@ public class AniMgr : MonoBehaviour
 	public void _Ani(int Now)
 	{
 		if(Now<0 || Now>=m_FrameList.Count) return;
-		// Ani_Last is inclusive, so the row plays indices 0 to Ani_Last.
-		if(Now_Motion>m_FrameList[Now].Ani_Last)
+		// Ani_Last is a cell count, so the row plays indices 0 to Ani_Last-1.
+		if(Now_Motion>=m_FrameList[Now].Ani_Last)
 			Now_Motion = 0;
 						
 		if(Now_Motion<0 || Now_Motion>=m_FrameList[Now].m_MotionList.Count) return;
@@ -160,7 +160,7 @@ public class AniMgr : MonoBehaviour
 			Ani_cnt = 0;
 			Now_Motion++;
 			// 반복
-			if(Now_Motion>m_FrameList[Now].Ani_Last) Now_Motion = 0;
+			if(Now_Motion>=m_FrameList[Now].Ani_Last) Now_Motion = 0;
 		}
 	}
 	
@@ -180,9 +180,9 @@ public class AniMgr : MonoBehaviour
 			Ani_cnt = 0;
 			Now_Motion++;
 			// 끝난다
-			if(Now_Motion>m_FrameList[Now].Ani_Last) { 
+			if(Now_Motion>=m_FrameList[Now].Ani_Last) { 
 				// Holds on the last cell and reports the end only on the tick it is passed.
-				Now_Motion = m_FrameList[Now].Ani_Last;
+				Now_Motion = m_FrameList[Now].Ani_Last-1;
 				return true;
 			}
 		}
@@ -197,7 +197,7 @@ public class AniMgr : MonoBehaviour
 		if(Now<0 || Now>=m_FrameList.Count) return false;
 		if(Now_Motion<0 || Now_Motion>=m_FrameList[Now].m_MotionList.Count) return false;
 		// 새로운 액션
-		if(Now_Motion>=m_FrameList[Now].Ani_Last)
+		if(Now_Motion>=m_FrameList[Now].Ani_Last-1)
 			return true;
 		return false;
 	}

@@ -227,8 +227,8 @@ public class GameTests
 	[Fact]
 	public void AniMgrLoopsPlaysOnceAndDraws()
 	{
-		// One row of three cells: images 0 1 2, Ani_Last 2, offsets (JX, JX2, JY), no hold time.
-		WriteResource("t_ani", 1, 3, 0, 1, 2, 2, 1, 0, 2, 3, 0, 4, 5, 0, 6, 0, 0, 0);
+		// One row of three cells: images 0 1 2, Ani_Last 3 (the cell count), offsets (JX, JX2, JY), no hold time.
+		WriteResource("t_ani", 1, 3, 0, 1, 2, 3, 1, 0, 2, 3, 0, 4, 5, 0, 6, 0, 0, 0);
 		AniMgr ani = new AniMgr();
 		ani.AniLoad("t_ani", "bird0");
 		int[] seen = Enumerable.Range(0, 6).Select(i => { ani._Ani(0); return ani.GetNow_Motion(); }).ToArray();
