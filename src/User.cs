@@ -103,11 +103,10 @@ public class User: MonoBehaviour
 					m_iGYCount = 0;
 				}
 
+				// The table sums to zero over its twelve entries, so the idle bob returns to the
+				// start height each cycle; one offset is added each time the index advances.
+				m_fY += fY[m_iGYCount];
 			}
-			// The table sums to zero over its twelve entries, so the idle bob returns to the start
-			// height each cycle; the index advances only every 0.03 s but the offset is added
-			// every frame.
-			m_fY += fY[m_iGYCount];
 		}
 		
 		// start
