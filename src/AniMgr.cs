@@ -182,7 +182,7 @@ public class AniMgr : MonoBehaviour
 			// 끝난다
 			if(Now_Motion>=m_FrameList[Now].Ani_Last) { 
 				// Holds on the last cell and reports the end only on the tick it is passed.
-				Now_Motion = m_FrameList[Now].Ani_Last-1;
+				SetLastMotion(Now);
 				return true;
 			}
 		}
