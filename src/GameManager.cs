@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Text;
-using System.Reflection;
 using System.Net;
 using System.IO;
 using GooglePlayGames;
@@ -296,7 +295,6 @@ public class GameManager : MonoBehaviour
 	{
 
 		string responseResult = string.Empty;
-		MethodBase thisMethod = MethodInfo.GetCurrentMethod();
 		try
 		{
 			string url = m_szScoreUrl;
