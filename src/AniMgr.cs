@@ -226,7 +226,7 @@ public class AniMgr : MonoBehaviour
 	}
 
     // 파일을 바이트 배열로 읽기
-    private byte[] LoadFileToString(string filePath)
+    private byte[] LoadFileToBytes(string filePath)
     {
         string dataPath = Application.dataPath + "/Resources/" + filePath;
 
@@ -247,7 +247,6 @@ public class AniMgr : MonoBehaviour
             return null;
         }
 
-        int nIndex = 0;
         string text = _reader.ReadLine();
         {	// free
             _sourceFile = null;
