@@ -272,11 +272,9 @@ public class AniMgr : MonoBehaviour
     { // 파일이름 보관
         m_szFilePath = szFilePath;
         
-        byte[] data = new byte[100000];
         // MainMenu
         TextAsset txt = (Resources.Load(szFileName)) as TextAsset;
-        MemoryStream m = new MemoryStream(txt.bytes);
-        data = m.ToArray();
+        byte[] data = txt.bytes;
 
         int iindex = 0;
         // 전체 몇 줄

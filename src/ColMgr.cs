@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 
 /// <summary>
@@ -65,10 +64,8 @@ public class ColMgr : MonoBehaviour
 		// ColMgr.act	콜리젼데이타
 	    {	// MainMenu.act
 			// MainMenu
-			byte[] data = new byte[100000];
 			TextAsset txt = (Resources.Load(szFileName)) as TextAsset;
-			MemoryStream m = new MemoryStream(txt.bytes);
-			data = m.ToArray();
+			byte[] data = txt.bytes;
 			int Index = 0;
 			// 전체 몇 줄
 			Total_Frame = Parse.Instance.GetShort(data, Index); Index += 2;
