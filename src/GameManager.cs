@@ -26,7 +26,7 @@ public class GameManager : MonoBehaviour
 	public GameObject[] m_pWall = new GameObject[4];
 	public	int    m_iGameSun;
 	public float m_fWallTime;
-	public float m_fStartTime;
+	public float m_fFrameCount;
 
 	public GameObject   m_pWhite;
 	public bool m_bGameOver;
@@ -221,7 +221,7 @@ public class GameManager : MonoBehaviour
 			if (Input.GetMouseButtonDown(0))
 			{
 				m_iGameSun = 2;
-				m_fStartTime = 0;
+				m_fFrameCount = 0;
 				m_pTitle.SetActive(false);
 				m_pReady.SetActive(false);
 				m_pGameScore.SetActive(true);
@@ -233,7 +233,7 @@ public class GameManager : MonoBehaviour
 			// Post-increment counts frames, so the first pair appears after 201 frames (about 3.3
 			// s at 60 fps). After that, at most one pair spawns per 0.6 s, and none once the game
 			// is over.
-			if (m_fStartTime++ > 200 && m_bGameOver == false && Time.time - m_fWallTime > 0.6)
+			if (m_fFrameCount++ > 200 && m_bGameOver == false && Time.time - m_fWallTime > 0.6)
 			{
 				m_fWallTime = Time.time;
 				float posy = 0.0f;
